@@ -125,7 +125,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         // uncast form. A null patch list throws here rather than returning BadRequest.
         foreach (var patchOperation in patch)
         {
-            patchOperation.Value.ReCastByType(patchOperation.ValueType);
+            patchOperation.Value = patchOperation.Value.ReCastByType(patchOperation.ValueType);
         }
         var patchJson = patch.Serialize();
         if (string.IsNullOrEmpty(patchJson))
@@ -327,7 +327,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         // The recast must happen before the whole request is serialized so the merge patch goes
         // out in its recast form. A null MergePatch skips the recast and is serialized as it
         // stands.
-        mergePatch?.ReCastByType(mergePatchByQueryRequest.ValueType);
+        mergePatchByQueryRequest.MergePatch = mergePatch?.ReCastByType(mergePatchByQueryRequest.ValueType);
         var patchQueryJson = mergePatchByQueryRequest.Serialize();
         if (string.IsNullOrEmpty(patchQueryJson))
             return ValueTask.FromResult(new TelnedexDocumentCountResult{ StatusCode = HttpStatusCode.BadRequest, Message = "Could not process merge patch query" });

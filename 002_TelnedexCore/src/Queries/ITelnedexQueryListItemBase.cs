@@ -1,0 +1,8 @@
+namespace Telnedex.Core.Queries;
+
+/// <summary>
+/// Marks what a TelnedexQueryConditionList may hold: conditions and groups.
+/// </summary>
+public interface ITelnedexQueryListItemBase
+{
+}
