@@ -62,6 +62,7 @@ public class ValidatorTests
         Assert.Contains(validator.Validate(new LuceneIndex { Name = "people" }).Errors,
             e => e.ErrorMessage == "Lucene index fields collection cannot be empty");
         Assert.False(validator.Validate(new LuceneIndex { Name = "", Fields = good.Fields }).IsValid);
+        Assert.False(validator.Validate(new LuceneIndex { Name = "people", Fields = null! }).IsValid);
     }
 
     [Fact]

@@ -253,7 +253,7 @@ public sealed class TelnedexCollectionData
         TelnedexClient.SetHeaders();
 
         var response = await RetryPolicy.ExecuteAsync(() => HttpClient.PatchAsync($"/api/{projectName}/{collectionName}/{id}/jsonmerge", 
-            new StringContent(patch.Serialize(), Encoding.UTF8, "application/json-patch+json")));
+            new StringContent(patch.Serialize(), Encoding.UTF8, "application/merge-patch+json")));
         var json = await response.Content.ReadAsStringAsync();
 
         if (response.StatusCode != HttpStatusCode.OK)
@@ -302,14 +302,15 @@ public sealed class TelnedexCollectionData
         // The query travels as a JSON body on a GET request, and the path filter goes into the
         // query string as given, without escaping. With a null or empty path no query string is
         // added; "names" gives "/api/p/c?path=names".
-        var request = new HttpRequestMessage
+        // Built anew for each attempt of the retry policy, since a request message is sent only once.
+        HttpRequestMessage NewRequest() => new HttpRequestMessage
         {
             Method = HttpMethod.Get,
             RequestUri = new Uri($"/api/{projectName}/{collectionName}{(string.IsNullOrEmpty(path) ? string.Empty : "?path=" + path)}", UriKind.Relative),
             Content = new StringContent(queryRequest.Serialize(), Encoding.UTF8, "application/json")
         };
 
-        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(request));
+        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(NewRequest()));
         var json = await response.Content.ReadAsStringAsync();
 
         if (response.StatusCode != HttpStatusCode.OK)
@@ -352,14 +353,14 @@ public sealed class TelnedexCollectionData
 
         TelnedexClient.SetHeaders();
 
-        var request = new HttpRequestMessage
+        HttpRequestMessage NewRequest() => new HttpRequestMessage
         {
             Method = HttpMethod.Get,
             RequestUri = new Uri($"/api/{projectName}/{collectionName}/count", UriKind.Relative),
             Content = new StringContent(queryRequest.Serialize(), Encoding.UTF8, "application/json")
         };
 
-        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(request));
+        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(NewRequest()));
         var json = await response.Content.ReadAsStringAsync();
 
         if (response.StatusCode != HttpStatusCode.OK)
@@ -405,14 +406,14 @@ public sealed class TelnedexCollectionData
 
         TelnedexClient.SetHeaders();
 
-        var request = new HttpRequestMessage
+        HttpRequestMessage NewRequest() => new HttpRequestMessage
         {
             Method = HttpMethod.Delete,
             RequestUri = new Uri($"/api/{projectName}/{collectionName}", UriKind.Relative),
             Content = new StringContent(queryRequest.Serialize(), Encoding.UTF8, "application/json")
         };
 
-        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(request));
+        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(NewRequest()));
         var json = await response.Content.ReadAsStringAsync();
 
         if (response.StatusCode != HttpStatusCode.OK)
@@ -452,14 +453,14 @@ public sealed class TelnedexCollectionData
 
         TelnedexClient.SetHeaders();
 
-        var request = new HttpRequestMessage
+        HttpRequestMessage NewRequest() => new HttpRequestMessage
         {
             Method = HttpMethod.Patch,
             RequestUri = new Uri($"/api/{projectName}/{collectionName}/jsonpatch", UriKind.Relative),
             Content = new StringContent(patchByQuery.Serialize(), Encoding.UTF8, "application/json")
         };
 
-        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(request));
+        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(NewRequest()));
         var json = await response.Content.ReadAsStringAsync();
 
         if (response.StatusCode != HttpStatusCode.OK)
@@ -497,14 +498,14 @@ public sealed class TelnedexCollectionData
 
         TelnedexClient.SetHeaders();
 
-        var request = new HttpRequestMessage
+        HttpRequestMessage NewRequest() => new HttpRequestMessage
         {
             Method = HttpMethod.Patch,
             RequestUri = new Uri($"/api/{projectName}/{collectionName}/jsonmerge", UriKind.Relative),
             Content = new StringContent(mergePatchByQuery.Serialize(), Encoding.UTF8, "application/json")
         };
 
-        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(request));
+        var response = await RetryPolicy.ExecuteAsync(() => HttpClient.SendAsync(NewRequest()));
         var json = await response.Content.ReadAsStringAsync();
 
         if (response.StatusCode != HttpStatusCode.OK)

@@ -203,7 +203,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         // again below. DocumentsJson is therefore a JSON array of JSON strings, not an array of
         // objects. For example, two documents become a two-element array of escaped strings.
         jsonDocuments.AddRange(documents.Select(d => d.Serialize()));
-        if (jsonDocuments.Count != documents.Count)
+        if (jsonDocuments.Any(string.IsNullOrEmpty))
             return ValueTask.FromResult(new TelnedexDocumentCountResult{ StatusCode = HttpStatusCode.BadRequest, Message = "Could not serialize documents" });
         
         // The request carries the outer serialization, so the server receives one string holding

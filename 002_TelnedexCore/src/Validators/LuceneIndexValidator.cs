@@ -24,6 +24,7 @@ public class LuceneIndexValidator : AbstractValidator<LuceneIndex>
                    });
 
         RuleFor(dto => dto.Fields)
+           .Cascade(CascadeMode.Stop)
            .NotNull()
            .NotEmpty().WithMessage("Lucene index fields collection cannot be empty")
            .Custom((fields, context) =>
