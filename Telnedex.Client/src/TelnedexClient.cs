@@ -50,7 +50,7 @@ public sealed class TelnedexClient : ITelnedexClient
             Id = TelnedexServiceSettings.ServiceAccountId,
             Secret = TelnedexServiceSettings.ServiceAccountSecret
         }, deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexResult
             {
@@ -81,7 +81,7 @@ public sealed class TelnedexClient : ITelnedexClient
         {
             Token = TelnedexServiceSettings.ServiceAccountToken
         }, deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexPlatformInfoResult
             {

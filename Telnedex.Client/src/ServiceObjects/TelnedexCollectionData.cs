@@ -47,7 +47,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         // through unchanged as the HttpStatusCode, together with the server's message. For
         // example, a server 404 yields StatusCode NotFound.
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not add document" });
+            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not add document" });
         // Only a 200 from the server yields a result with the document JSON; any other code yields
         // a message instead.
         return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = HttpStatusCode.OK, JsonDocument = response.DocumentJson});
@@ -69,7 +69,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .GetDocument(getDocumentRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not get document" });
+            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not get document" });
         return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = HttpStatusCode.OK, JsonDocument = response.DocumentJson});
     }
 
@@ -88,7 +88,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .DeleteDocument(deleteDocumentRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not delete document" });
+            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not delete document" });
         return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = HttpStatusCode.OK, DocumentCount = response.DocumentCount});
     }
 
@@ -111,7 +111,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .ReplaceDocument(replaceDocumentRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not replace document" });
+            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not replace document" });
         return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = HttpStatusCode.OK, JsonDocument = response.DocumentJson});
     }
 
@@ -142,7 +142,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .PatchDocument(patchDocumentRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not patch document" });
+            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not patch document" });
         return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = HttpStatusCode.OK, JsonDocument = response.DocumentJson});
     }
 
@@ -167,7 +167,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .MergePatchDocument(patchDocumentRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not merge patch document" });
+            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not merge patch document" });
         return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = HttpStatusCode.OK, JsonDocument = response.DocumentJson });
     }
 
@@ -192,7 +192,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .ModifyDocument(modifyDocumentRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not modify document" });
+            return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not modify document" });
         return ValueTask.FromResult(new TelnedexDocumentResult { StatusCode = HttpStatusCode.OK, JsonDocument = response.DocumentJson });
     }
 
@@ -219,7 +219,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .BulkAddDocuments(addDocumentsRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not add documents" });
+            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not add documents" });
         return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = HttpStatusCode.OK, DocumentCount = response.DocumentCount});
     }
 
@@ -245,7 +245,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .GetDocumentsByQuery(documentsByQueryRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentsResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not get documents" });
+            return ValueTask.FromResult(new TelnedexDocumentsResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not get documents" });
         return ValueTask.FromResult(new TelnedexDocumentsResult { StatusCode = HttpStatusCode.OK, JsonDocuments = response.DocumentsJson });
     }
 
@@ -268,7 +268,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .GetDocumentCount(documentsByQueryRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not get document count" });
+            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not get document count" });
         return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = HttpStatusCode.OK, DocumentCount = response.DocumentCount });
     }
 
@@ -293,7 +293,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .DeleteDocumentsByQuery(documentsByQueryRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not delete documents" });
+            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not delete documents" });
         return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = HttpStatusCode.OK, DocumentCount = response.DocumentCount });
     }
 
@@ -317,7 +317,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .PatchDocumentsByQuery(documentPatchByQueryRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not patch documents" });
+            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not patch documents" });
         return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = HttpStatusCode.OK, DocumentCount = response.DocumentCount});
     }
 
@@ -342,7 +342,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .MergePatchDocumentsByQuery(documentPatchByQueryRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not merge patch documents" });
+            return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not merge patch documents" });
         return ValueTask.FromResult(new TelnedexDocumentCountResult { StatusCode = HttpStatusCode.OK, DocumentCount = response.DocumentCount});
     }
 
@@ -368,7 +368,7 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
         var response = TelnedexClient.GrpcDocumentClient
             .SearchFulltext(searchFulltextRequest, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
         if (response == null || response.StatusCode != (int)HttpStatusCode.OK)
-            return ValueTask.FromResult(new TelnedexSearchResult { StatusCode = (HttpStatusCode)(response?.StatusCode ?? 400), Message = response?.Message ?? "Could not perform document search" });
+            return ValueTask.FromResult(new TelnedexSearchResult { StatusCode = (HttpStatusCode?)response?.StatusCode ?? HttpStatusCode.BadRequest, Message = response?.Message ?? "Could not perform document search" });
         return ValueTask.FromResult(new TelnedexSearchResult { StatusCode = HttpStatusCode.OK, JsonDocuments = response.DocumentsJson });
     }
 }

@@ -29,7 +29,7 @@ public sealed class TelnedexCollectionManagement(TelnedexClient telnedexClient)
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
         // Only status 200 counts as success. A null reply or any other code becomes a failure
         // result that carries the server's code and message.
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             // The cast to a nullable status lifts the reply's code, so BadRequest is used only
             // when the reply itself is null, never to replace a server code.
@@ -60,7 +60,7 @@ public sealed class TelnedexCollectionManagement(TelnedexClient telnedexClient)
                 NewCollectionName = newCollectionName
             }, deadline:
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectResult()
             {
@@ -90,7 +90,7 @@ public sealed class TelnedexCollectionManagement(TelnedexClient telnedexClient)
                 CollectionName = collectionName
             }, deadline: 
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult<TelnedexResult>(new TelnedexProjectResult()
             {
@@ -122,7 +122,7 @@ public sealed class TelnedexCollectionManagement(TelnedexClient telnedexClient)
                 IndexesJson = indexes.Serialize()
             }, deadline:
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectResult()
             {
@@ -148,7 +148,7 @@ public sealed class TelnedexCollectionManagement(TelnedexClient telnedexClient)
                 CollectionName = collectionName
             }, deadline: 
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectResult()
             {
@@ -178,7 +178,7 @@ public sealed class TelnedexCollectionManagement(TelnedexClient telnedexClient)
                 CollectionName = collectionName
             }, deadline: 
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexResult()
             {

@@ -21,7 +21,7 @@ public sealed class TelnedexConfigManagement(TelnedexClient telnedexClient)
     {
         var reply = this.TelnedexClient.GrpcInitializeClient.Initialize(request, deadline: 
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexInitResult()
             {
@@ -55,7 +55,7 @@ public sealed class TelnedexConfigManagement(TelnedexClient telnedexClient)
         var reply = this.TelnedexClient.GrpcInitializeClient.ResetDatabase(
             new ResetGrpcRequest(), deadline: 
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             // The failure branch builds an init result but exposes it as the base type, so callers
             // see only the status and message.

@@ -21,7 +21,7 @@ public sealed class TelnedexProjectManagement(TelnedexClient telnedexClient)
             ProjectName = newProjectName
         }, deadline: 
         DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectResult()
             {
@@ -46,7 +46,7 @@ public sealed class TelnedexProjectManagement(TelnedexClient telnedexClient)
             ProjectName = projectName
         }, deadline: 
         DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectResult()
             {
@@ -83,7 +83,7 @@ public sealed class TelnedexProjectManagement(TelnedexClient telnedexClient)
             Token = this.TelnedexClient.TelnedexServiceSettings.ServiceAccountToken
         }, deadline: 
            DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectsResult()
             {
@@ -108,7 +108,7 @@ public sealed class TelnedexProjectManagement(TelnedexClient telnedexClient)
             NewProjectName = newProjectName
         }, deadline: 
             DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult(new TelnedexProjectResult()
             {
@@ -147,7 +147,7 @@ public sealed class TelnedexProjectManagement(TelnedexClient telnedexClient)
         }, 
         deadline: 
         DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds));
-        if (reply is null || reply.StatusCode != 200)
+        if (reply is null || reply.StatusCode != (int)HttpStatusCode.OK)
         {
             return ValueTask.FromResult<TelnedexResult>(new TelnedexProjectResult()
             {

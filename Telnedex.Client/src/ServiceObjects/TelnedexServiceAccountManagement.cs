@@ -27,10 +27,10 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         }, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
 
         //  An error occurs
-        if (newServiceAccountGrpcReply is null || newServiceAccountGrpcReply.StatusCode != 200)
+        if (newServiceAccountGrpcReply is null || newServiceAccountGrpcReply.StatusCode != (int)HttpStatusCode.OK)
             return ValueTask.FromResult(new TelnedexAddServiceAccountResult
             {
-                StatusCode = (HttpStatusCode)(newServiceAccountGrpcReply?.StatusCode ?? 400),
+                StatusCode = (HttpStatusCode?)newServiceAccountGrpcReply?.StatusCode ?? HttpStatusCode.BadRequest,
                 Message = newServiceAccountGrpcReply?.Message ?? "Could not create service account"
             });
 
@@ -54,10 +54,10 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         }, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
 
         //  An error occurs
-        if (serviceAccountReply is null || serviceAccountReply.StatusCode != 200)
+        if (serviceAccountReply is null || serviceAccountReply.StatusCode != (int)HttpStatusCode.OK)
             return ValueTask.FromResult(new TelnedexServiceAccountResult
             {
-                StatusCode = (HttpStatusCode)(serviceAccountReply?.StatusCode ?? 400),
+                StatusCode = (HttpStatusCode?)serviceAccountReply?.StatusCode ?? HttpStatusCode.BadRequest,
                 Message = serviceAccountReply?.Message ?? "Could not get service account"
             });
 
@@ -81,10 +81,10 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         }, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
 
         //  An error occurs
-        if (serviceAccountsReply is null || serviceAccountsReply.StatusCode != 200)
+        if (serviceAccountsReply is null || serviceAccountsReply.StatusCode != (int)HttpStatusCode.OK)
             return ValueTask.FromResult(new TelnedexServiceAccountsResult
             {
-                StatusCode = (HttpStatusCode)(serviceAccountsReply?.StatusCode ?? 400),
+                StatusCode = (HttpStatusCode?)serviceAccountsReply?.StatusCode ?? HttpStatusCode.BadRequest,
                 Message = serviceAccountsReply?.Message ?? "Could not get service accounts"
             });
 
@@ -109,10 +109,10 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         }, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
 
         //  An error occurs
-        if (serviceAccountReply is null || serviceAccountReply.StatusCode != 200)
+        if (serviceAccountReply is null || serviceAccountReply.StatusCode != (int)HttpStatusCode.OK)
             return ValueTask.FromResult(new TelnedexServiceAccountResult
             {
-                StatusCode = (HttpStatusCode)(serviceAccountReply?.StatusCode ?? 400),
+                StatusCode = (HttpStatusCode?)serviceAccountReply?.StatusCode ?? HttpStatusCode.BadRequest,
                 Message = serviceAccountReply?.Message ?? "Could not update service account"
             });
 
@@ -137,10 +137,10 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
             }, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
 
         //  An error occurs
-        if (newServiceAccountGrpcReply is null || newServiceAccountGrpcReply.StatusCode != 200)
+        if (newServiceAccountGrpcReply is null || newServiceAccountGrpcReply.StatusCode != (int)HttpStatusCode.OK)
             return ValueTask.FromResult(new TelnedexAddServiceAccountResult
             {
-                StatusCode = (HttpStatusCode)(newServiceAccountGrpcReply?.StatusCode ?? 400),
+                StatusCode = (HttpStatusCode?)newServiceAccountGrpcReply?.StatusCode ?? HttpStatusCode.BadRequest,
                 Message = newServiceAccountGrpcReply?.Message ?? "Could not generate a new service account secret"
             });
 
@@ -166,7 +166,7 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         //  Return API result
         return ValueTask.FromResult(new TelnedexResult
         {
-            StatusCode = (HttpStatusCode)(authenticateReply?.StatusCode ?? 504),
+            StatusCode = (HttpStatusCode?)authenticateReply?.StatusCode ?? HttpStatusCode.GatewayTimeout,
             Message = authenticateReply?.Message ?? "Server did not respond in time"
         });
     }
@@ -184,10 +184,10 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         }, new CallOptions(deadline: DateTime.UtcNow.AddSeconds(TelnedexServiceSettings.TimeoutSeconds)));
 
         //  An error occurs
-        if (serviceAccountReply is null || serviceAccountReply.StatusCode != 200)
+        if (serviceAccountReply is null || serviceAccountReply.StatusCode != (int)HttpStatusCode.OK)
             return ValueTask.FromResult(new TelnedexServiceAccountResult
             {
-                StatusCode = (HttpStatusCode)(serviceAccountReply?.StatusCode ?? 400),
+                StatusCode = (HttpStatusCode?)serviceAccountReply?.StatusCode ?? HttpStatusCode.BadRequest,
                 Message = serviceAccountReply?.Message ?? "Could not replace service account project access"
             });
 
