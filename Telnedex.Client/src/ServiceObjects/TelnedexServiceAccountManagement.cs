@@ -157,7 +157,7 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
     {
         // Unlike the other calls, this returns the reply's code and message unchanged, including
         // on success, and a null reply is reported as 504 rather than 400.
-        var authenticateReply = TelnedexClient.GrpcAuthenticateClient.DeleteServiceAccount(new DeleteServiceAccountGrpcRequest
+        var basicReply = TelnedexClient.GrpcAuthenticateClient.DeleteServiceAccount(new DeleteServiceAccountGrpcRequest
         {
             Token = TelnedexClient.TelnedexServiceSettings.ServiceAccountToken,
             Id = id
@@ -166,8 +166,8 @@ public sealed class TelnedexServiceAccountManagement(TelnedexClient telnedexClie
         //  Return API result
         return ValueTask.FromResult(new TelnedexResult
         {
-            StatusCode = (HttpStatusCode?)authenticateReply?.StatusCode ?? HttpStatusCode.GatewayTimeout,
-            Message = authenticateReply?.Message ?? "Server did not respond in time"
+            StatusCode = (HttpStatusCode?)basicReply?.StatusCode ?? HttpStatusCode.GatewayTimeout,
+            Message = basicReply?.Message ?? "Server did not respond in time"
         });
     }
 

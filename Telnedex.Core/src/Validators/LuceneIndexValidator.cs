@@ -42,9 +42,9 @@ public class LuceneIndexValidator : AbstractValidator<LuceneIndex>
                        // several bad fields at once.
                        foreach (var field in fields)
                        {
-                           if (!TelnedexValidators.LuceneIndexFieldNameIsValidFormat(field.Name, out var ifError))
+                           if (!TelnedexValidators.LuceneIndexFieldNameIsValidFormat(field.Name, out var validationError))
                            {
-                               context.AddFailure(ifError);
+                               context.AddFailure(validationError);
                            }
 
                            // Type names are compared ignoring case, so "stringfield" matches the
