@@ -323,11 +323,10 @@ public sealed class TelnedexCollectionData(TelnedexClient telnedexClient)
 
     public ValueTask<TelnedexDocumentCountResult> MergePatchAsync(string projectName, string collectionName, MergePatchByQueryRequest mergePatchByQueryRequest)
     {
-        var mergePatch = mergePatchByQueryRequest.MergePatch;
         // The recast must happen before the whole request is serialized so the merge patch goes
         // out in its recast form. A null MergePatch skips the recast and is serialized as it
         // stands.
-        mergePatchByQueryRequest.MergePatch = mergePatch?.ReCastByType(mergePatchByQueryRequest.ValueType);
+        mergePatchByQueryRequest.MergePatch = mergePatchByQueryRequest.MergePatch?.ReCastByType(mergePatchByQueryRequest.ValueType);
         var patchQueryJson = mergePatchByQueryRequest.Serialize();
         if (string.IsNullOrEmpty(patchQueryJson))
             return ValueTask.FromResult(new TelnedexDocumentCountResult{ StatusCode = HttpStatusCode.BadRequest, Message = "Could not process merge patch query" });
