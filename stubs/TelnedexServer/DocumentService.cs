@@ -159,14 +159,14 @@ public sealed class DocumentService(StandInStore store) : GrpcDocument.GrpcDocum
     {
         return store.Run(request.Token, _ =>
         {
-            var mergePatch = request.PatchQueryJson.Deserialize<MergePatchByQueryRequest>();
-            if (mergePatch?.MergePatch is null)
+            var mergePatchByQuery = request.PatchQueryJson.Deserialize<MergePatchByQueryRequest>();
+            if (mergePatchByQuery?.MergePatch is null)
                 throw new ReplyException(400, "Could not read the merge patch query");
             return new DocumentCountGrpcReply
             {
                 DocumentCount = store.Execute($"UPDATE Documents SET Document = json_patch(Document, @patch) " +
-                                              $"WHERE {Matching(mergePatch.NativeQuery)}",
-                    In(request.ProjectName, request.CollectionName, "@patch", mergePatch.MergePatch.Serialize()))
+                                              $"WHERE {Matching(mergePatchByQuery.NativeQuery)}",
+                    In(request.ProjectName, request.CollectionName, "@patch", mergePatchByQuery.MergePatch.Serialize()))
             };
         }, request.ProjectName, request.CollectionName);
     }
